@@ -1,0 +1,10 @@
+using Seldenex.Configuration;
+
+namespace Seldenex.AppServer.Clustering
+{
+	public interface ILoadCalculator
+	{
+		void Configure(ConfigEntry config);
+		float GetCurrentLoad();
+	}
+}

@@ -1,0 +1,10 @@
+namespace ASP
+{
+    using Seldenex.AppServer.Admin.UI;
+    using System.Web;
+    using System.Web.Configuration;
+    using System.Web.Security;
+    using System.Web.UI;
+    using System.Web.UI.WebControls;
+
+}
