@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using Seldenex.Security;
-using Seldenex.Common;
 
 namespace Seldenex.AppServer
 {

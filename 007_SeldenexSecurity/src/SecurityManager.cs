@@ -8,7 +8,6 @@ using System.Configuration;
 using System.Runtime.Remoting.Contexts;
 using System.Runtime.Remoting.Messaging;
 using Seldenex.Configuration;
-using Seldenex.Common;
 
 namespace Seldenex.Security
 {

@@ -55,7 +55,7 @@ namespace Seldenex.AppServer.Logging
 			// setup a new app domain so that all AssemblyCommon referenced types use
 			// the right LogService instance
 			AppDomainSetup setup = new AppDomainSetup();
-			setup.ApplicationBase = "file:///" + Environment.CurrentDirectory;
+			setup.ApplicationBase = Environment.CurrentDirectory;
 			setup.ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
 
 			AppDomain domain = AppDomain.CreateDomain( "LogServerDomain", null, setup );
