@@ -59,6 +59,8 @@ namespace Seldenex.AppServer
 			// Publish this object on the admin port
 			IDictionary channelProperties = new Hashtable();
 			channelProperties["name"] = "AdminChannel";
+			// Published references name this machine as the cluster and the admin site do
+			channelProperties["useIpAddress"] = false;
 			channelProperties["port"] = _InstanceConfig.AdminPort;
 			BinaryServerFormatterSinkProvider serverProvider = new BinaryServerFormatterSinkProvider();
 			serverProvider.TypeFilterLevel = TypeFilterLevel.Low;

@@ -101,7 +101,7 @@ namespace Seldenex.Tests
 			Process.BeginErrorReadLine();
 			WaitForPort(AdminPort, Process);
 			// The admin port opens before the applications load
-			ApplicationServer server = ApplicationServer.GetApplicationServer("localhost", AdminPort);
+			ApplicationServer server = ApplicationServer.GetApplicationServer(Environment.MachineName, AdminPort);
 			int folders = Directory.GetFiles(Path.Combine(Folder, "applications"), "app.config", SearchOption.AllDirectories).Length;
 			Eventually(() => server.Applications.Count >= folders);
 			return server;

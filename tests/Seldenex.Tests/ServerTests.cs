@@ -46,9 +46,11 @@ namespace Seldenex.Tests
 		{
 			using (ServerProcess server = new ServerProcess())
 			{
-				NodeInfo[] nodes = server.Start().GetNodes();
+				ApplicationServer proxy = server.Start();
+				NodeInfo[] nodes = proxy.GetNodes();
 				Assert.Equal("MonoAppServer-Unix", nodes[0].InstanceName);
 				Assert.Equal(server.AdminPort, nodes[0].AdminPort);
+				Assert.False(proxy.SecurityManager.IsReadOnly);
 
 				Assert.Equal(0, server.Stop());
 				Assert.Contains("Mono Application Server", server.Output);

@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+using RemotingObject;
+using Seldenex.AppServer;
+using Xunit;
+
+namespace Seldenex.Tests
+{
+	public class ApplicationTests
+	{
+		const string Greeting = "RemotingObject.GreetingService, RemotingObject";
+
+		static byte[] Zip(params string[] namesAndTexts)
+		{
+			MemoryStream stream = new MemoryStream();
+			using (ZipArchive zip = new ZipArchive(stream, ZipArchiveMode.Create))
+			{
+				for (int i = 0; i < namesAndTexts.Length; i += 2)
+				{
+					using (StreamWriter w = new StreamWriter(zip.CreateEntry(namesAndTexts[i]).Open()))
+						w.Write(namesAndTexts[i + 1]);
+				}
+			}
+			return stream.ToArray();
+		}
+
+		[Fact]
+		public void GreetingServiceKeepsItsCountUntilTheApplicationIsReloaded()
+		{
+			using (ServerProcess server = new ServerProcess())
+			{
+				ApplicationBase greeting = server.Start().Applications["greeting"];
+				Assert.Equal("RemotingApplication", greeting.Type);
+				IRemotingApplication remoting = (IRemotingApplication)greeting;
+				Assert.Equal("Hello World (1)", ((GreetingService)remoting.GetObject(Greeting)).HelloWorld());
+				Assert.Equal("Hello World (2)", ((GreetingService)remoting.GetObject(Greeting)).HelloWorld());
+				Assert.Contains(greeting.GetLoadedAssemblies(), a => a.FullName.StartsWith("RemotingObject,"));
+
+				greeting.Unload();
+				Assert.False(greeting.Loaded);
+				Assert.Throws<InvalidOperationException>(() => remoting.GetObject(Greeting));
+				greeting.Reload();
+				Assert.True(greeting.Loaded);
+				Assert.Equal("Hello World (1)", ((GreetingService)remoting.GetObject(Greeting)).HelloWorld());
+			}
+		}
+
+		[Fact]
+		public void DeployedPackageIsLoadedListedAndUndeployed()
+		{
+			using (ServerProcess server = new ServerProcess())
+			{
+				ApplicationServer proxy = server.Start();
+				byte[] package = Zip("app.config", "<configuration><application name='shop' type='RemotingApplication'>" +
+					"<roles><role name='clerk' /><role name='owner' /></roles></application></configuration>", "docs/readme.txt", "hello");
+
+				ApplicationBase shop = proxy.DeployNewApplication(package, "C:\\packages\\shop.zip");
+				Assert.Equal("shop", shop.Name);
+				Assert.True(proxy.Applications["shop"].Loaded);
+				Assert.Equal(new string[] { "clerk", "owner" }, shop.GetPublishedRoles());
+				Assert.Null(proxy.Applications["greeting"].GetPublishedRoles());
+				Assert.Contains(shop.GetLoadedAssemblies(), a => a.FullName.StartsWith("mscorlib,"));
+				ApplicationDirectory dir = shop.GetApplicationDirectory();
+				Assert.Equal("app.config", dir.GetFiles()[0].Name);
+				Assert.Equal("docs", dir.GetDirectories()[0].Name);
+				Assert.Equal(5, dir.GetDirectories()[0].GetFiles()[0].Length);
+
+				proxy.UndeployApplication("shop");
+				Assert.Null(proxy.Applications["shop"]);
+				Assert.False(Directory.Exists(Path.Combine(server.Folder, "applications", "shop")));
+			}
+		}
+
+		[Fact]
+		public void BadPackagesAreRefusedAndLeaveNoFolder()
+		{
+			using (ServerProcess server = new ServerProcess())
+			{
+				ApplicationServer proxy = server.Start();
+				string applications = Path.Combine(server.Folder, "applications");
+
+				Exception e = Assert.ThrowsAny<Exception>(() => proxy.DeployNewApplication(Encoding.ASCII.GetBytes("just text"), "notes.txt"));
+				Assert.Contains("not a zip", e.Message);
+				e = Assert.ThrowsAny<Exception>(() => proxy.DeployNewApplication(Zip("readme.txt", "x"), "empty.zip"));
+				Assert.Contains("no app.config", e.Message);
+				e = Assert.ThrowsAny<Exception>(() => proxy.DeployNewApplication(Zip("app.config", "<configuration><application name='x' type='Nothing' /></configuration>"), "typeless.zip"));
+				Assert.Contains("Unknown application type: Nothing", e.Message);
+				e = Assert.ThrowsAny<Exception>(() => proxy.DeployNewApplication(Zip("app.config", "<configuration />"), "greeting.zip"));
+				Assert.Contains("already exists", e.Message);
+
+				Assert.Equal(new string[] { "greeting" }, Array.ConvertAll(new DirectoryInfo(applications).GetDirectories(), d => d.Name));
+				Assert.Equal(1, proxy.Applications.Count);
+			}
+		}
+	}
+}
