@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Net;
 using System.Text;
 using RemotingObject;
 using Seldenex.AppServer;
@@ -92,6 +93,27 @@ namespace Seldenex.Tests
 
 				Assert.Equal(new string[] { "greeting" }, Array.ConvertAll(new DirectoryInfo(applications).GetDirectories(), d => d.Name));
 				Assert.Equal(1, proxy.Applications.Count);
+			}
+		}
+	
+		[Fact]
+		public void WebApplicationServesItsFolderUntilUnloaded()
+		{
+			using (ServerProcess server = new ServerProcess())
+			{
+				int port = ServerProcess.FreePort();
+				string site = server.AddApplication("site", "<application name='site' type='WebApplication' port='" + port + "'><virtualDirectory vpath='/site' /></application>");
+				File.WriteAllText(Path.Combine(site, "default.aspx"), "<%@ Page Language='C#' %>port=<%= AppDomain.CurrentDomain.GetData(\"AppServer.AdminPort\") %> instance=<%= AppDomain.CurrentDomain.GetData(\"AppServer.InstanceName\") %>");
+				ApplicationBase web = server.Start().Applications["site"];
+				string url = "http://localhost:" + port + "/site/default.aspx";
+
+				Assert.Equal("port=" + server.AdminPort + " instance=MonoAppServer-Unix", new WebClient().DownloadString(url));
+				Assert.Equal("/site", ((IWebApplication)web).VirtualDirectories[0].vPath);
+
+				web.Unload();
+				Assert.Throws<WebException>(() => new WebClient().DownloadString(url));
+				web.Reload();
+				Assert.StartsWith("port=", new WebClient().DownloadString(url));
 			}
 		}
 	}
