@@ -81,6 +81,8 @@ namespace Seldenex.Tests
 			{
 				ApplicationServer proxy = server.Start();
 				string applications = Path.Combine(server.Folder, "applications");
+				string[] shipped = Array.ConvertAll(new DirectoryInfo(applications).GetDirectories(), d => d.Name);
+				int loaded = proxy.Applications.Count;
 
 				Exception e = Assert.ThrowsAny<Exception>(() => proxy.DeployNewApplication(Encoding.ASCII.GetBytes("just text"), "notes.txt"));
 				Assert.Contains("not a zip", e.Message);
@@ -91,8 +93,8 @@ namespace Seldenex.Tests
 				e = Assert.ThrowsAny<Exception>(() => proxy.DeployNewApplication(Zip("app.config", "<configuration />"), "greeting.zip"));
 				Assert.Contains("already exists", e.Message);
 
-				Assert.Equal(new string[] { "greeting" }, Array.ConvertAll(new DirectoryInfo(applications).GetDirectories(), d => d.Name));
-				Assert.Equal(1, proxy.Applications.Count);
+				Assert.Equal(shipped, Array.ConvertAll(new DirectoryInfo(applications).GetDirectories(), d => d.Name));
+				Assert.Equal(loaded, proxy.Applications.Count);
 			}
 		}
 	

@@ -18,6 +18,7 @@ namespace Seldenex.Tests
 		public readonly string Folder;
 		public readonly int AdminPort = FreePort();
 		public readonly int LoggingPort = FreePort();
+		public readonly int AdminWebPort = FreePort();
 		public readonly XmlDocument Config = new XmlDocument();
 		public Process Process;
 		public string Output = "";
@@ -27,6 +28,10 @@ namespace Seldenex.Tests
 			Folder = Path.Combine(Path.GetTempPath(), "appserver-" + Guid.NewGuid().ToString("N"));
 			Copy(new DirectoryInfo(RunDir), Folder);
 			Directory.CreateDirectory(Path.Combine(Folder, "applications"));
+			// The shipped admin site gets a port of its own
+			string admin = Path.Combine(Folder, "applications", "admin", "app.config");
+			if (File.Exists(admin))
+				File.WriteAllText(admin, File.ReadAllText(admin).Replace("port=\"8080\"", "port=\"" + AdminWebPort + "\""));
 			// The tests' own application types live in this assembly
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Seldenex.Tests.dll"), Path.Combine(Folder, "Seldenex.Tests.dll"));
 			Config.Load(ConfigFile);
@@ -93,18 +98,26 @@ namespace Seldenex.Tests
 		/// </summary>
 		public ApplicationServer Start()
 		{
-			Config.Save(ConfigFile);
-			Process = Run(Folder, "mono", "AppServer.exe -r");
-			Process.OutputDataReceived += (s, e) => { lock (this) Output += e.Data + "\n"; };
-			Process.ErrorDataReceived += (s, e) => { lock (this) Output += e.Data + "\n"; };
-			Process.BeginOutputReadLine();
-			Process.BeginErrorReadLine();
+			Launch("mono", "AppServer.exe -r");
 			WaitForPort(AdminPort, Process);
 			// The admin port opens before the applications load
 			ApplicationServer server = ApplicationServer.GetApplicationServer(Environment.MachineName, AdminPort);
 			int folders = Directory.GetFiles(Path.Combine(Folder, "applications"), "app.config", SearchOption.AllDirectories).Length;
 			Eventually(() => server.Applications.Count >= folders);
 			return server;
+		}
+
+		/// <summary>
+		/// Starts the server's command without waiting for it, as under ip netns exec.
+		/// </summary>
+		public void Launch(string fileName, string arguments)
+		{
+			Config.Save(ConfigFile);
+			Process = Run(Folder, fileName, arguments);
+			Process.OutputDataReceived += (s, e) => { lock (this) Output += e.Data + "\n"; };
+			Process.ErrorDataReceived += (s, e) => { lock (this) Output += e.Data + "\n"; };
+			Process.BeginOutputReadLine();
+			Process.BeginErrorReadLine();
 		}
 
 		public static void WaitForPort(int port, Process process)

@@ -1,0 +1,190 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Xml;
+using Seldenex.AppServer;
+using Seldenex.AppServer.Clustering;
+using Seldenex.AppServer.SysInfo;
+using Seldenex.Configuration;
+using Xunit;
+
+namespace Seldenex.Tests
+{
+	public class ClusterTests
+	{
+		static XmlElement AddCluster(ServerProcess server, int mcastPort)
+		{
+			XmlElement cluster = server.Config.CreateElement("cluster");
+			cluster.SetAttribute("name", "test");
+			cluster.SetAttribute("localAddr", "0.0.0.0");
+			cluster.SetAttribute("mcastAddr", "239.7.7.7");
+			cluster.SetAttribute("mcastPort", mcastPort.ToString());
+			cluster.SetAttribute("nodeTimeout", "2000");
+			cluster.SetAttribute("loadCalculator", "Seldenex.AppServer.Clustering.LinuxLoadCalculator, Seldenex.AppServer.LinuxLoadCalculator");
+			cluster.AppendChild(server.Config.CreateElement("loadCalculator"));
+			server.Instance.AppendChild(cluster);
+			return cluster;
+		}
+
+		static void Run(string fileName, string arguments)
+		{
+			Process p = ServerProcess.Run("/", fileName, arguments);
+			p.WaitForExit();
+			Assert.Equal(0, p.ExitCode);
+		}
+
+		/// <summary>
+		/// The instance's nodes as "name=rating" lines, read by a remoting client in the namespace.
+		/// </summary>
+		static string Nodes(string ns, ServerProcess server)
+		{
+			string code = "foreach (var n in Seldenex.AppServer.ApplicationServer.GetApplicationServer(System.Environment.MachineName, " + server.AdminPort +
+				").GetNodes()) Console.WriteLine(n.InstanceName + \"=\" + n.PerfRating);";
+			Process p = ServerProcess.Run(server.Folder, "ip", "netns exec " + ns + " csharp -r:" + Path.Combine(server.Folder, "Seldenex.AppServer.dll") + " -e '" + code + "'");
+			string output = p.StandardOutput.ReadToEnd();
+			p.WaitForExit();
+			return output;
+		}
+
+		[Fact]
+		public void InstancesSeeEachOtherAndDropOneThatStops()
+		{
+			// Multicast stays inside a network namespace of the test's own
+			string ns = "appserver" + Process.GetCurrentProcess().Id;
+			Run("ip", "netns add " + ns);
+			try
+			{
+				Run("ip", "netns exec " + ns + " ip link set lo up multicast on");
+				Run("ip", "netns exec " + ns + " ip route add 224.0.0.0/4 dev lo");
+				Directory.CreateDirectory("/etc/netns/" + ns);
+				File.WriteAllText("/etc/netns/" + ns + "/hosts", "127.0.0.1 localhost " + Environment.MachineName + "\n");
+
+				using (ServerProcess first = new ServerProcess())
+				using (ServerProcess second = new ServerProcess())
+				{
+					int mcastPort = ServerProcess.FreePort();
+					AddCluster(first, mcastPort);
+					AddCluster(second, mcastPort);
+					second.Instance.SetAttribute("name", "Second");
+					first.Launch("ip", "netns exec " + ns + " mono AppServer.exe -r");
+					second.Launch("ip", "netns exec " + ns + " mono AppServer.exe -r -n=Second");
+
+					string nodes = "";
+					Assert.True(ServerProcess.Eventually(() => (nodes = Nodes(ns, first)).Contains("Second=")), nodes + first.Output);
+					Assert.Contains("MonoAppServer-Unix=", nodes);
+					double load = double.Parse(nodes.Split('\n').First(l => l.StartsWith("Second=")).Substring(7));
+					Assert.InRange(load, 0, 100);
+
+					second.Stop();
+					Assert.True(ServerProcess.Eventually(() => !Nodes(ns, first).Contains("Second=")));
+				}
+			}
+			finally
+			{
+				Run("ip", "netns del " + ns);
+				Directory.Delete("/etc/netns/" + ns, true);
+			}
+		}
+
+		[Fact]
+		public void NonMulticastAddressStopsTheStart()
+		{
+			using (ServerProcess server = new ServerProcess())
+			{
+				AddCluster(server, 5011).SetAttribute("mcastAddr", "10.1.2.3");
+				Assert.Throws<InvalidOperationException>(() => server.Start());
+				Assert.Contains("Multicast addresses must have the range", server.StartupLog);
+			}
+		}
+
+		[Fact]
+		public void MonitorSamplesThisMachine()
+		{
+			using (ServerProcess server = new ServerProcess())
+			{
+				ApplicationServer proxy = server.Start();
+				Assert.Contains(proxy.GetMonitorStaticSample().Items, e => e.Name == "Processors" && e.Value == Environment.ProcessorCount.ToString());
+
+				Assert.True(ServerProcess.Eventually(() => proxy.GetMonitorDynamicSamples().Length > 0));
+				SampleEntry[] entries = proxy.GetMonitorDynamicSamples()[0].Items;
+				Assert.Equal(Environment.ProcessorCount, entries.Count(e => e.Category.StartsWith("CPU") && e.Name == "LoadPercentage"));
+				Assert.All(entries.Where(e => e.Name == "LoadPercentage"), e => Assert.InRange(int.Parse(e.Value), 0, 100));
+				long free = long.Parse(entries.Single(e => e.Name == "FreePhysicalMemory").Value);
+				long procFree = long.Parse(File.ReadAllLines("/proc/meminfo").First(l => l.StartsWith("MemFree:")).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1]);
+				Assert.InRange(free, procFree * 8 / 10, procFree * 12 / 10);
+			}
+		}
+
+		[Fact]
+		public void MonitorIsOffWithoutSysInfo()
+		{
+			using (ServerProcess server = new ServerProcess())
+			{
+				server.Instance.RemoveChild(server.Instance.SelectSingleNode("sysInfo"));
+				ApplicationServer proxy = server.Start();
+				Assert.Null(proxy.GetMonitorStaticSample());
+				Assert.Null(proxy.GetMonitorDynamicSamples());
+			}
+		}
+
+		[Fact]
+		public void BalancerForwardsToTheDestinationPort()
+		{
+			TcpListener destination = new TcpListener(IPAddress.Any, 0);
+			destination.Start();
+			new Thread(() =>
+			{
+				using (TcpClient c = destination.AcceptTcpClient())
+				{
+					byte[] buffer = new byte[4];
+					int read = c.GetStream().Read(buffer, 0, 4);
+					c.GetStream().Write(buffer, 0, read);
+				}
+			}).Start();
+
+			using (ServerProcess server = new ServerProcess())
+			{
+				int listen = ServerProcess.FreePort();
+				server.AddApplicationType("BalancerApplication", "Seldenex.AppServer.Balancer", "Seldenex.AppServer.Clustering.BalancerApplication");
+				server.AddApplication("balancer", "<application name='balancer' type='BalancerApplication'><portMap><port listen='" + listen +
+					"' destination='" + ((IPEndPoint)destination.LocalEndpoint).Port + "' /></portMap></application>");
+				ApplicationBase balancer = server.Start().Applications["balancer"];
+
+				using (TcpClient client = new TcpClient("localhost", listen))
+				{
+					client.GetStream().Write(new byte[] { 1, 2, 3, 4 }, 0, 4);
+					byte[] reply = new byte[4];
+					int read = 0;
+					while (read < 4)
+						read += client.GetStream().Read(reply, read, 4 - read);
+					Assert.Equal(new byte[] { 1, 2, 3, 4 }, reply);
+				}
+				balancer.Unload();
+				Assert.Throws<SocketException>(() => new TcpClient("localhost", listen));
+			}
+			destination.Stop();
+		}
+
+		[Fact]
+		public void LoadCalculatorsGiveLoadsWithinZeroToHundred()
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml("<loadCalculator refreshTime='20' />");
+			ConfigEntry config = new ConfigEntry(doc.DocumentElement);
+
+			LinuxLoadCalculator linux = new LinuxLoadCalculator();
+			linux.Configure(config);
+			DefaultLoadCalculator counters = new DefaultLoadCalculator();
+			counters.Configure(config);
+			counters.GetCurrentLoad();
+			Thread.Sleep(300);
+			Assert.InRange(linux.GetCurrentLoad(), 0.01f, 100);
+			Assert.InRange(counters.GetCurrentLoad(), 0, 100);
+			linux.Dispose();
+		}
+	}
+}
