@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml;
 using Seldenex.AppServer;
@@ -18,7 +19,6 @@ namespace Seldenex.Tests
 		public readonly string Folder;
 		public readonly int AdminPort = FreePort();
 		public readonly int LoggingPort = FreePort();
-		public readonly int AdminWebPort = FreePort();
 		public readonly XmlDocument Config = new XmlDocument();
 		public Process Process;
 		public string Output = "";
@@ -28,10 +28,9 @@ namespace Seldenex.Tests
 			Folder = Path.Combine(Path.GetTempPath(), "appserver-" + Guid.NewGuid().ToString("N"));
 			Copy(new DirectoryInfo(RunDir), Folder);
 			Directory.CreateDirectory(Path.Combine(Folder, "applications"));
-			// The shipped admin site gets a port of its own
-			string admin = Path.Combine(Folder, "applications", "admin", "app.config");
-			if (File.Exists(admin))
-				File.WriteAllText(admin, File.ReadAllText(admin).Replace("port=\"8080\"", "port=\"" + AdminWebPort + "\""));
+			// Each shipped application gets a port of its own
+			foreach (string config in Directory.GetFiles(Path.Combine(Folder, "applications"), "app.config", SearchOption.AllDirectories))
+				File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "port=\"\\d+\"", m => "port=\"" + FreePort() + "\""));
 			// The tests' own application types live in this assembly
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Seldenex.Tests.dll"), Path.Combine(Folder, "Seldenex.Tests.dll"));
 			Config.Load(ConfigFile);
@@ -71,6 +70,14 @@ namespace Seldenex.Tests
 			Directory.CreateDirectory(dir);
 			File.WriteAllText(Path.Combine(dir, "app.config"), "<configuration>" + applicationXml + "</configuration>");
 			return dir;
+		}
+
+		/// <summary>
+		/// The port that an application's app.config gives.
+		/// </summary>
+		public int ApplicationPort(string name)
+		{
+			return int.Parse(Regex.Match(File.ReadAllText(Path.Combine(Folder, "applications", name, "app.config")), "port=\"(\\d+)\"").Groups[1].Value);
 		}
 
 		public void AddApplicationType(string name, string assembly, string type)
