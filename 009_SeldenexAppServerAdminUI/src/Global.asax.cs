@@ -63,3 +63,13 @@ namespace Seldenex.AppServer.Admin.UI
 		#endregion
 	}
 }
+
+namespace ASP
+{
+	/// <summary>
+	/// The site's compiled application class, which the pages' ApplicationInstance names.
+	/// </summary>
+	public class global_asax : Seldenex.AppServer.Admin.UI.Global
+	{
+	}
+}

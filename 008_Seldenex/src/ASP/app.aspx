@@ -1,5 +1,5 @@
 <%@ Page language="c#" Codebehind="app.aspx.cs" AutoEventWireup="True" Inherits="Seldenex.AppServer.Admin.UI.appadmin" %>
-<%@ Register TagPrefix="uc1" TagName="header" Src="header.ascx" %>
+<%@ Register TagPrefix="uc1" Namespace="ASP" Assembly="Seldenex.AppServer.Admin.UI" %>
 <HTML>
 	<HEAD>
 		<title>Application - Seldenex</title>
@@ -10,8 +10,8 @@
 		<LINK href="main.css" type="text/css" rel="stylesheet">
 	</HEAD>
 	<body MS_POSITIONING="GridLayout">
-		<form id="app" method="post" runat="server">
-			<P><uc1:header id="Header1" runat="server" PageType="node" PageTitle="Application"></uc1:header></P>
+		<form id="AppForm" method="post" runat="server">
+			<P><uc1:header_ascx id="Header1" runat="server" PageType="node" PageTitle="Application"></uc1:header_ascx></P>
 			<P></P>
 			<P>
 				<TABLE id="Table4" cellSpacing="1" cellPadding="1" width="100%" border="0">

@@ -1,5 +1,5 @@
-<%@ Page language="c#" Src="node.aspx.cs" Inherits="Seldenex.AppServer.Admin.UI.WebForm1" %>
-<%@ Register TagPrefix="UC" TagName="header" Src="header.ascx" %>
+<%@ Page language="c#" Inherits="Seldenex.AppServer.Admin.UI.WebForm1" %>
+<%@ Register TagPrefix="UC" Namespace="ASP" Assembly="Seldenex.AppServer.Admin.UI" %>
 <!DOCTYPE HTML PUBLIC "-//W3C//DTD HTML 4.0 Transitional//EN" >
 <HTML>
 	<head>
@@ -13,7 +13,7 @@
 	<body>
 		<FORM id="Form1" method="post" runat="server">
 			<P>
-				<UC:header id="Header1" runat="server" PageType="node"></UC:header></P>
+				<UC:header_ascx id="Header1" runat="server" PageType="node"></UC:header_ascx></P>
 			<P><asp:datagrid id="AppGrid" runat="server" Width="500px" DESIGNTIMEDRAGDROP="19" Font-Names="Verdana"
 					AutoGenerateColumns="False">
 					<HeaderStyle Font-Bold="True" BackColor="Gainsboro"></HeaderStyle>

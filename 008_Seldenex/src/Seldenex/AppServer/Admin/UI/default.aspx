@@ -1,9 +1,9 @@
-<%@ Register TagPrefix="uc1" TagName="header" Src="header.ascx" %>
-<%@ Page language="c#" Src="default.aspx.cs" AutoEventWireup="true" Inherits="Seldenex.AppServer.Admin.UI.summary" %>
+<%@ Register TagPrefix="uc1" Namespace="ASP" Assembly="Seldenex.AppServer.Admin.UI" %>
+<%@ Page language="c#" AutoEventWireup="true" Inherits="Seldenex.AppServer.Admin.UI.summary" %>
 <HTML>
 	<body>
 		<form method="post" runat="server">
-			<P><uc1:header id="Header1" runat="server" PageType="home"></uc1:header>
+			<P><uc1:header_ascx id="Header1" runat="server" PageType="home"></uc1:header_ascx>
 				<TABLE>
 					<TR>
 						<TD>

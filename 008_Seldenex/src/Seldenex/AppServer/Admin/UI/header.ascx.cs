@@ -23,6 +23,20 @@ namespace Seldenex.AppServer.Admin.UI {
 			}
 		}
 
+		private string pageTitle;
+
+		/// <summary>
+		/// The title the header shows; the compiled pages set it.
+		/// </summary>
+		public string PageTitle {
+			get {
+				return pageTitle;
+			}
+			set {
+				pageTitle = value;
+			}
+		}
+
 		/// <summary>
 		/// InitializeComponent runs before base.OnInit, so anything it wires up is in place before
 		/// the Init event reaches handlers.

@@ -11,7 +11,7 @@ using Seldenex.Security;
 
 namespace Seldenex.AppServer.Admin.UI
 {
-	public class user : System.Web.UI.Page
+	public class user : System.Web.UI.Page, IRequiresSessionState
 	{
 		protected header Header1;
 		protected System.Web.UI.WebControls.Image AppImage;

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Seldenex.AppServer.Admin.UI.Global" %>
