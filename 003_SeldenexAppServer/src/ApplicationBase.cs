@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Runtime.Remoting.Messaging;
 
 using log4net;
 
@@ -100,6 +101,25 @@ namespace Seldenex.AppServer
 		protected ConfigEntry Config
 		{
 			get { return _Config; }
+		}
+
+		/// <summary>
+		/// Runs work, which calls into the application's own domain, without the caller's
+		/// security session in the logical call context: that domain cannot load its type.
+		/// </summary>
+		protected static object OutsideCallContext(Func<object> work)
+		{
+			object session = CallContext.GetData("Security.SessionID");
+			CallContext.FreeNamedDataSlot("Security.SessionID");
+			try
+			{
+				return work();
+			}
+			finally
+			{
+				if (session != null)
+					CallContext.SetData("Security.SessionID", session);
+			}
 		}
 
 		public ApplicationDirectory GetApplicationDirectory()

@@ -96,7 +96,9 @@ namespace Seldenex.Tests
 			using (ServerProcess server = new ServerProcess())
 			{
 				AddCluster(server, 5011).SetAttribute("mcastAddr", "10.1.2.3");
-				Assert.Throws<InvalidOperationException>(() => server.Start());
+				// The admin port may open before the cluster refuses the address
+				Assert.ThrowsAny<Exception>(() => server.Start());
+				Assert.True(server.Process.WaitForExit(20000));
 				Assert.Contains("Multicast addresses must have the range", server.StartupLog);
 			}
 		}

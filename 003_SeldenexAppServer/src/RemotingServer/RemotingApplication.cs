@@ -23,8 +23,11 @@ namespace Seldenex.AppServer.RemotingServer
 		{
 			AppDomainSetup setup = new AppDomainSetup();
 			setup.ApplicationBase = BaseDirectory;
-			_Domain = AppDomain.CreateDomain(Name, null, setup);
-			_Host = (RemotingHost)_Domain.CreateInstanceFromAndUnwrap(typeof(RemotingHost).Assembly.Location, typeof(RemotingHost).FullName);
+			_Host = (RemotingHost)OutsideCallContext(() =>
+			{
+				_Domain = AppDomain.CreateDomain(Name, null, setup);
+				return _Domain.CreateInstanceFromAndUnwrap(typeof(RemotingHost).Assembly.Location, typeof(RemotingHost).FullName);
+			});
 			base.Load();
 		}
 
@@ -46,13 +49,13 @@ namespace Seldenex.AppServer.RemotingServer
 				throw new InvalidOperationException("Application is not loaded: " + Name);
 			// Mono's cross-domain return of a proxy keeps only the cross-domain channel data, so
 			// the host hands back the object's reference, with its tcp channel, as data.
-			object o = _Host.GetObject(TypeName);
+			object o = OutsideCallContext(() => _Host.GetObject(TypeName));
 			return o is ObjRef ? RemotingServices.Unmarshal((ObjRef)o) : o;
 		}
 
 		public override IApplicationAssembly[] GetLoadedAssemblies()
 		{
-			return _Host.GetLoadedAssemblies();
+			return (IApplicationAssembly[])OutsideCallContext(() => _Host.GetLoadedAssemblies());
 		}
 	}
 

@@ -47,6 +47,13 @@ namespace Seldenex.AppServer.WebServer
 
 		public override void Load()
 		{
+			OutsideCallContext(StartHosts);
+			Log.Info(string.Format("Serving {0} on port {1}", BaseDirectory, _Port));
+			base.Load();
+		}
+
+		object StartHosts()
+		{
 			ArrayList hosts = new ArrayList();
 			foreach (VirtualDirectory directory in _VirtualDirectories)
 			{
@@ -61,8 +68,7 @@ namespace Seldenex.AppServer.WebServer
 				hosts.Add(host);
 			}
 			_Hosts = hosts;
-			Log.Info(string.Format("Serving {0} on port {1}", BaseDirectory, _Port));
-			base.Load();
+			return null;
 		}
 
 		public override void Unload()
@@ -72,7 +78,8 @@ namespace Seldenex.AppServer.WebServer
 			{
 				for (int i = 0; i < _Hosts.Count; i += 2)
 				{
-					((WebHost)_Hosts[i + 1]).Stop();
+					WebHost host = (WebHost)_Hosts[i + 1];
+					OutsideCallContext(() => { host.Stop(); return null; });
 					AppDomain.Unload((AppDomain)_Hosts[i]);
 				}
 				_Hosts = null;
