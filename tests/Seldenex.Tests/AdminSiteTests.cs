@@ -46,6 +46,7 @@ namespace Seldenex.Tests
 				string summary = browser.Post(login, "UsernameBox", "admin", "PasswordBox", "admin", "LoginButton", "Login");
 				Assert.EndsWith("/default.aspx", browser.Url);
 				Assert.Contains("node.aspx?node=" + Environment.MachineName + "&amp;instance=MonoAppServer-Unix", summary);
+				Assert.Contains("Manage Users", browser.Get(""));
 				Assert.Contains("Administrator", Tab(browser, summary, "ManageUsersLink"));
 				Assert.EndsWith("/users.aspx", browser.Url);
 			}

@@ -62,6 +62,7 @@ namespace Seldenex.AppServer.WebServer
 		private HttpListenerContext _Context;
 		private string _VirtualDir;
 		private string _PhysicalDir;
+		private string _Path;
 
 		public ListenerWorkerRequest(HttpListenerContext context, string VirtualDir, string PhysicalDir)
 			: base(VirtualDir, PhysicalDir, "", "", null)
@@ -69,12 +70,16 @@ namespace Seldenex.AppServer.WebServer
 			_Context = context;
 			_VirtualDir = VirtualDir;
 			_PhysicalDir = PhysicalDir;
+			// A folder is served by its default page
+			_Path = HttpUtility.UrlDecode(context.Request.Url.AbsolutePath);
+			if (_Path.EndsWith("/") && File.Exists(MapPath(_Path + "default.aspx")))
+				_Path += "default.aspx";
 		}
 
 		HttpListenerRequest Request { get { return _Context.Request; } }
 		HttpListenerResponse Response { get { return _Context.Response; } }
 
-		public override string GetUriPath() { return HttpUtility.UrlDecode(Request.Url.AbsolutePath); }
+		public override string GetUriPath() { return _Path; }
 		public override string GetFilePath() { return GetUriPath(); }
 		public override string GetFilePathTranslated() { return MapPath(GetFilePath()); }
 		public override string GetPathInfo() { return ""; }
