@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text;
@@ -118,13 +117,10 @@ namespace Seldenex.Tests
 			{
 				ApplicationServer proxy = server.Start();
 				Browser browser = LogIn(server);
-				MemoryStream package = new MemoryStream();
-				using (ZipArchive zip = new ZipArchive(package, ZipArchiveMode.Create))
-				using (StreamWriter w = new StreamWriter(zip.CreateEntry("app.config").Open()))
-					w.Write("<configuration><application name='shop' type='RemotingApplication' /></configuration>");
+				byte[] package = ApplicationTests.Zip("app.config", "<configuration><application name='shop' type='RemotingApplication' /></configuration>");
 
 				string deploy = browser.Get("deploy.aspx");
-				Assert.Contains("uploaded successfully", browser.Upload(deploy, "FileBox", "shop.zip", package.ToArray(), "UploadButton", "Upload"));
+				Assert.Contains("uploaded successfully", browser.Upload(deploy, "FileBox", "shop.zip", package, "UploadButton", "Upload"));
 				Assert.True(proxy.Applications["shop"].Loaded);
 				Assert.Contains("not a zip file: notes.txt", browser.Upload(deploy, "FileBox", "notes.txt", Encoding.ASCII.GetBytes("text"), "UploadButton", "Upload"));
 			}

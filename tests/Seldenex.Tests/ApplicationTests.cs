@@ -13,7 +13,7 @@ namespace Seldenex.Tests
 	{
 		const string Greeting = "RemotingObject.GreetingService, RemotingObject";
 
-		static byte[] Zip(params string[] namesAndTexts)
+		internal static byte[] Zip(params string[] namesAndTexts)
 		{
 			MemoryStream stream = new MemoryStream();
 			using (ZipArchive zip = new ZipArchive(stream, ZipArchiveMode.Create))
