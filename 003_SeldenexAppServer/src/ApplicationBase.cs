@@ -98,11 +98,6 @@ namespace Seldenex.AppServer
 			get { return _Log; }
 		}
 
-		protected ConfigEntry Config
-		{
-			get { return _Config; }
-		}
-
 		/// <summary>
 		/// Runs work, which calls into the application's own domain, without the caller's
 		/// security session in the logical call context: that domain cannot load its type.

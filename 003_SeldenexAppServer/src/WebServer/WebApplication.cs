@@ -21,8 +21,8 @@ namespace Seldenex.AppServer.WebServer
 	{
 		private int _Port;
 		private VirtualDirectory[] _VirtualDirectories;
-		// Each virtual directory's ASP.NET domain and the WebHost in it
-		private ArrayList _Hosts;
+		// Each virtual directory's ASP.NET domain, with a WebHost serving it
+		private ArrayList _Domains;
 
 		public WebApplication()
 		{
@@ -54,7 +54,7 @@ namespace Seldenex.AppServer.WebServer
 
 		object StartHosts()
 		{
-			ArrayList hosts = new ArrayList();
+			ArrayList domains = new ArrayList();
 			foreach (VirtualDirectory directory in _VirtualDirectories)
 			{
 				// Mono's hosting makes the ASP.NET domain; this server's values are set on it, so
@@ -64,25 +64,20 @@ namespace Seldenex.AppServer.WebServer
 				domain.SetData("AppServer.InstanceName", AppServer.InstanceConfig.InstanceName);
 				WebHost host = (WebHost)domain.CreateInstanceFromAndUnwrap(typeof(WebHost).Assembly.Location, typeof(WebHost).FullName);
 				host.Start(_Port, directory.vPath, directory.Path);
-				hosts.Add(domain);
-				hosts.Add(host);
+				domains.Add(domain);
 			}
-			_Hosts = hosts;
+			_Domains = domains;
 			return null;
 		}
 
 		public override void Unload()
 		{
 			base.Unload();
-			if (_Hosts != null)
+			if (_Domains != null)
 			{
-				for (int i = 0; i < _Hosts.Count; i += 2)
-				{
-					WebHost host = (WebHost)_Hosts[i + 1];
-					OutsideCallContext(() => { host.Stop(); return null; });
-					AppDomain.Unload((AppDomain)_Hosts[i]);
-				}
-				_Hosts = null;
+				foreach (AppDomain domain in _Domains)
+					AppDomain.Unload(domain);
+				_Domains = null;
 			}
 		}
 

@@ -30,11 +30,8 @@ namespace Seldenex.AppServer.WebServer
 			_Listener.Prefixes.Add(string.Format("http://*:{0}{1}/", Port, VirtualDir.TrimEnd('/')));
 			_Listener.Start();
 			_Listener.BeginGetContext(new AsyncCallback(OnContext), null);
-		}
-
-		public void Stop()
-		{
-			_Listener.Close();
+			// The listener lives as long as its domain
+			AppDomain.CurrentDomain.DomainUnload += delegate { _Listener.Close(); };
 		}
 
 		void OnContext(IAsyncResult ar)
