@@ -52,8 +52,7 @@ namespace Seldenex.AppServer
 				BeginStartupLog ();
 
 				bool runAsService = false;
-				// The installed command line carries -s; a service start is detected from /s in
-				// the leftover arguments.
+				// The installed command line carries /s, which is left over among the arguments.
 				foreach (string parameter in options.RemainingArguments)	// Check for installer or friendly command line
 				{
 					// Running as service, should start the server object

@@ -69,7 +69,7 @@ namespace Seldenex.AppServer
 			// Note - the -n and -d parameters are not used by the service, but inserted into the service to allow the service display name and the service name to be modified if the 
 			// appserver.conf file is modified. Otherwise the -n and -d parameters from the install would not be able to be updated, if the file was modified.
 			// The capability to use file name is not supported because file name is not guaranteed to exist and service names would need to be tweaked
-			si.Context.Parameters ["assemblypath"] = string.Format ("\"{0}\" -s -n=\"{1}\" -d=\"{2}\"", assemblypath, options.serviceName, options.displayName);
+			si.Context.Parameters ["assemblypath"] = string.Format ("\"{0}\" /s -n=\"{1}\" -d=\"{2}\"", assemblypath, options.serviceName, options.displayName);
 			// The state dictionary must be non-null; ServiceInstaller records rollback data in it.
 			IDictionary state = new Hashtable();
 			si.Install (state);

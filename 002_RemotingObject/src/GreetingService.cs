@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 
 namespace RemotingObject
 {
@@ -13,10 +14,7 @@ namespace RemotingObject
         public GreetingService() { }
         public string HelloWorld()
         {
-            // Unsynchronized increment: concurrent remote calls on the shared instance can lose
-            // counts or repeat a number.
-            HitCount += 1;
-            return @"Hello World (" + HitCount.ToString() + ")";
+            return @"Hello World (" + Interlocked.Increment(ref HitCount).ToString() + ")";
         }
 
         public override object InitializeLifetimeService()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Reflection;
 using Seldenex.Security;
 
@@ -18,6 +19,17 @@ namespace Seldenex.AppServer
         {
             _FullName = a.FullName;
         }
+
+		/// <summary>
+		/// The assemblies loaded in the calling domain.
+		/// </summary>
+		public static IApplicationAssembly[] FromCurrentDomain()
+		{
+			ArrayList assemblies = new ArrayList();
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+				assemblies.Add(new ApplicationAssembly(a));
+			return (IApplicationAssembly[])assemblies.ToArray(typeof(IApplicationAssembly));
+		}
 
     }
 }

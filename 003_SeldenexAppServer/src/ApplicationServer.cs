@@ -230,6 +230,9 @@ namespace Seldenex.AppServer
 			}
 			if (type == null)
 				throw new ConfigurationException("Unknown application type: " + typeName);
+			string name = config.ReadSetting("/configuration/application/@name");
+			if (_Applications[name] != null)
+				throw new InvalidOperationException("An application named '" + name + "' is already loaded");
 
 			ApplicationBase app = type.ApplicationFactory();
 			app.Configure(this, dir, config);
@@ -250,7 +253,9 @@ namespace Seldenex.AppServer
 			// Browsers may send the client's full path
 			string name = Path.GetFileNameWithoutExtension(fileName.Substring(fileName.LastIndexOfAny(new char[] { '/', '\\' }) + 1));
 			DirectoryInfo dir = new DirectoryInfo(Path.Combine(_InstanceConfig.ApplicationBaseDir[0], name));
-			if (name.Length == 0 || dir.Exists)
+			if (name.Length == 0)
+				throw new InvalidOperationException("No package was given");
+			if (dir.Exists)
 				throw new InvalidOperationException("An application folder named '" + name + "' already exists");
 
 			try

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using Seldenex.Configuration;
 using System.Diagnostics;
+using System.Globalization;
 
 namespace Seldenex.AppServer.Clustering
 {
@@ -123,9 +124,8 @@ namespace Seldenex.AppServer.Clustering
                     String category = entry.ReadSetting("@category", null, true);
                     String instanceName = entry.ReadSetting("@instanceName", null, true);
                     String counterName = entry.ReadSetting("@counterName", null, true);
-                    // A missing weight counts as 1.0. float.Parse follows the current culture, so
-                    // the decimal separator in the config must match it.
-                    float weight = float.Parse(entry.ReadSetting("@weight", "1.0"));
+                    // A missing weight counts as 1.0.
+                    float weight = float.Parse(entry.ReadSetting("@weight", "1.0"), CultureInfo.InvariantCulture);
 					
 					PerfList.Add(new PerformanceInfo(
 						category, instanceName, counterName, weight));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using Seldenex.AppServer.Clustering;
 using Seldenex.Configuration;
 
@@ -39,9 +40,7 @@ namespace Seldenex.AppServer.Clustering
 					string category = cEntry.ReadSetting("@category",null,true);
 					string instanceName = cEntry.ReadSetting("@instanceName",null,true);
 					string counterName = cEntry.ReadSetting("@counterName",null,true);
-					// The weight is parsed with the current culture, so its decimal separator
-					// follows the host's settings.
-					float weight = float.Parse(cEntry.ReadSetting("@weight","1.0"));					
+					float weight = float.Parse(cEntry.ReadSetting("@weight","1.0"),CultureInfo.InvariantCulture);					
 
 					PerfList.Add(new LinuxPerformanceInfo(category,instanceName,counterName,weight,Qlength));
 				}

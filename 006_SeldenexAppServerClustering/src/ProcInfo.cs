@@ -20,18 +20,22 @@ namespace Seldenex.AppServer.Clustering
             _InstanceName = instanceName;
         }
 
-        private float usrTime = 0;
-        private float niceTime = 0;
-        private float sysTime = 0;
-        private float idleTime = 0;
-        private float ttlProcTime = 0;
-        private float ttlUsedProcTime = 0;
+        private double usrTime = 0;
+        private double niceTime = 0;
+        private double sysTime = 0;
+        private double idleTime = 0;
+        private double ttlProcTime = 0;
+        private double ttlUsedProcTime = 0;
         private float ttlProcTimePercent = 0;
         private float ttlUsrTimePercent = 0;
+        // Counters of the previous call; zero before the first, which so measures since boot.
+        private double lastUsrTime = 0;
+        private double lastUsedProcTime = 0;
+        private double lastProcTime = 0;
 
         /// <summary>
-        /// Reads the aggregate cpu line of /proc/stat and returns a busy or user percentage of all
-        /// time since boot, not of the last interval.
+        /// Reads the aggregate cpu line of /proc/stat and returns a busy or user percentage of the
+        /// time since the previous call.
         /// </summary>
         public float NextValue()
         {
@@ -56,17 +60,24 @@ namespace Seldenex.AppServer.Clustering
             // so user, nice, system and idle are at indexes 2 to 5.
             string[] stats = line.Split(' ');
 
-            usrTime = float.Parse(stats[2]);
-            niceTime = float.Parse(stats[3]);
-            sysTime = float.Parse(stats[4]);
-            idleTime = float.Parse(stats[5]);
+            usrTime = double.Parse(stats[2]);
+            niceTime = double.Parse(stats[3]);
+            sysTime = double.Parse(stats[4]);
+            idleTime = double.Parse(stats[5]);
 
             // Only user, nice, system and idle are summed; any further fields on the line are
             // ignored.
             ttlUsedProcTime = usrTime + niceTime + sysTime;
             ttlProcTime = ttlUsedProcTime + idleTime;
-            ttlUsrTimePercent = (usrTime / ttlProcTime) * 100;
-            ttlProcTimePercent = (ttlUsedProcTime / ttlProcTime) * 100;
+            // A call within the same clock tick keeps the previous percentages.
+            if (ttlProcTime > lastProcTime)
+            {
+                ttlUsrTimePercent = (float)((usrTime - lastUsrTime) / (ttlProcTime - lastProcTime) * 100);
+                ttlProcTimePercent = (float)((ttlUsedProcTime - lastUsedProcTime) / (ttlProcTime - lastProcTime) * 100);
+            }
+            lastUsrTime = usrTime;
+            lastUsedProcTime = ttlUsedProcTime;
+            lastProcTime = ttlProcTime;
 
             // Any counter name other than "% Processor Time" yields the user-time percentage.
             if (this.CounterName.Equals("% Processor Time"))

@@ -95,8 +95,8 @@ namespace Seldenex.Tests
 					Assert.Matches(new Regex("<td>admin</td><td>127\\.0\\.0\\.1:"), Tab(browser, browser.Get("app.aspx?name=ftp"), "ViewSessionsLink"));
 				}
 
+				Assert.Contains("System.Web,", Tab(browser, browser.Get("app.aspx?name=admin"), "ViewAssembliesLink"));
 				string greeting = browser.Get("app.aspx?name=greeting");
-				Assert.Contains("mscorlib", Tab(browser, greeting, "ViewAssembliesLink"));
 				string unloaded = Click(browser, greeting, "UnloadBtn");
 				Assert.Contains("has been unload", unloaded);
 				Assert.False(proxy.Applications["greeting"].Loaded);
@@ -123,6 +123,7 @@ namespace Seldenex.Tests
 				Assert.Contains("uploaded successfully", browser.Upload(deploy, "FileBox", "shop.zip", package, "UploadButton", "Upload"));
 				Assert.True(proxy.Applications["shop"].Loaded);
 				Assert.Contains("not a zip file: notes.txt", browser.Upload(deploy, "FileBox", "notes.txt", Encoding.ASCII.GetBytes("text"), "UploadButton", "Upload"));
+				Assert.Contains("No package was given", browser.Upload(deploy, "FileBox", "", new byte[0], "UploadButton", "Upload"));
 			}
 		}
 

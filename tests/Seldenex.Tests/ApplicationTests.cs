@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Text;
+using System.Threading;
 using RemotingObject;
 using Seldenex.AppServer;
 using Xunit;
@@ -49,6 +51,24 @@ namespace Seldenex.Tests
 		}
 
 		[Fact]
+		public void ConcurrentCallersGetDistinctGreetingNumbers()
+		{
+			GreetingService greeting = new GreetingService();
+			string[][] answers = new string[64][];
+			Thread[] callers = new Thread[answers.Length];
+			for (int i = 0; i < callers.Length; i++)
+			{
+				int caller = i;
+				callers[i] = new Thread(() => answers[caller] = Enumerable.Range(0, 2000).Select(n => greeting.HelloWorld()).ToArray());
+				callers[i].Start();
+			}
+			foreach (Thread caller in callers)
+				caller.Join();
+			Assert.Equal(64 * 2000, answers.SelectMany(a => a).Distinct().Count());
+			Assert.Equal("Hello World (128001)", greeting.HelloWorld());
+		}
+
+		[Fact]
 		public void DeployedPackageIsLoadedListedAndUndeployed()
 		{
 			using (ServerProcess server = new ServerProcess())
@@ -79,10 +99,14 @@ namespace Seldenex.Tests
 		{
 			using (ServerProcess server = new ServerProcess())
 			{
-				ApplicationServer proxy = server.Start();
+				// A second folder of one name is not loaded at the start
+				server.AddApplication("twin", "<application name='greeting' type='RemotingApplication' />");
 				string applications = Path.Combine(server.Folder, "applications");
 				string[] shipped = Array.ConvertAll(new DirectoryInfo(applications).GetDirectories(), d => d.Name);
+				ApplicationServer proxy = server.Start();
+				Assert.True(ServerProcess.Eventually(() => server.ServerLog.Contains("is already loaded")));
 				int loaded = proxy.Applications.Count;
+				Assert.Equal(shipped.Length - 1, loaded);
 
 				Exception e = Assert.ThrowsAny<Exception>(() => proxy.DeployNewApplication(Encoding.ASCII.GetBytes("just text"), "notes.txt"));
 				Assert.Contains("not a zip", e.Message);
@@ -92,6 +116,10 @@ namespace Seldenex.Tests
 				Assert.Contains("Unknown application type: Nothing", e.Message);
 				e = Assert.ThrowsAny<Exception>(() => proxy.DeployNewApplication(Zip("app.config", "<configuration />"), "greeting.zip"));
 				Assert.Contains("already exists", e.Message);
+				e = Assert.ThrowsAny<Exception>(() => proxy.DeployNewApplication(Zip("app.config", "<configuration><application name='ftp' type='RemotingApplication' /></configuration>"), "files.zip"));
+				Assert.Contains("An application named 'ftp' is already loaded", e.Message);
+				e = Assert.ThrowsAny<Exception>(() => proxy.DeployNewApplication(new byte[0], ""));
+				Assert.Contains("No package was given", e.Message);
 
 				Assert.Equal(shipped, Array.ConvertAll(new DirectoryInfo(applications).GetDirectories(), d => d.Name));
 				Assert.Equal(loaded, proxy.Applications.Count);

@@ -1,9 +1,11 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using System.Xml;
 using Seldenex.AppServer;
@@ -50,10 +52,11 @@ namespace Seldenex.Tests
 			return output;
 		}
 
-		[Fact]
-		public void InstancesSeeEachOtherAndDropOneThatStops()
+		/// <summary>
+		/// Runs test in a network namespace of its own, so that multicast stays inside it.
+		/// </summary>
+		static void InNamespace(Action<string> test)
 		{
-			// Multicast stays inside a network namespace of the test's own
 			string ns = "appserver" + Process.GetCurrentProcess().Id;
 			Run("ip", "netns add " + ns);
 			try
@@ -62,7 +65,25 @@ namespace Seldenex.Tests
 				Run("ip", "netns exec " + ns + " ip route add 224.0.0.0/4 dev lo");
 				Directory.CreateDirectory("/etc/netns/" + ns);
 				File.WriteAllText("/etc/netns/" + ns + "/hosts", "127.0.0.1 localhost " + Environment.MachineName + "\n");
+				test(ns);
+			}
+			finally
+			{
+				Run("ip", "netns del " + ns);
+				Directory.Delete("/etc/netns/" + ns, true);
+			}
+		}
 
+		static double Load(string nodes, string instance)
+		{
+			return double.Parse(nodes.Split('\n').First(l => l.StartsWith(instance + "=")).Substring(instance.Length + 1));
+		}
+
+		[Fact]
+		public void InstancesSeeEachOtherAndDropOneThatStops()
+		{
+			InNamespace(ns =>
+			{
 				using (ServerProcess first = new ServerProcess())
 				using (ServerProcess second = new ServerProcess())
 				{
@@ -71,23 +92,92 @@ namespace Seldenex.Tests
 					AddCluster(second, mcastPort);
 					second.Instance.SetAttribute("name", "Second");
 					first.Launch("ip", "netns exec " + ns + " mono AppServer.exe -r");
-					second.Launch("ip", "netns exec " + ns + " mono AppServer.exe -r -n=Second");
+					// A node of another culture writes its load as the others read it
+					second.Launch("ip", "netns exec " + ns + " env LANG=de_DE.UTF-8 mono AppServer.exe -r -n=Second");
 
 					string nodes = "";
 					Assert.True(ServerProcess.Eventually(() => (nodes = Nodes(ns, first)).Contains("Second=")), nodes + first.Output);
-					Assert.Contains("MonoAppServer-Unix=", nodes);
-					double load = double.Parse(nodes.Split('\n').First(l => l.StartsWith("Second=")).Substring(7));
-					Assert.InRange(load, 0, 100);
+					Assert.InRange(Load(nodes, "Second"), 0, 100);
+					Assert.True(ServerProcess.Eventually(() => (nodes = Nodes(ns, second)).Contains("MonoAppServer-Unix=")), nodes + second.Output);
+					Assert.InRange(Load(nodes, "MonoAppServer-Unix"), 0, 100);
 
 					second.Stop();
 					Assert.True(ServerProcess.Eventually(() => !Nodes(ns, first).Contains("Second=")));
 				}
+			});
+		}
+
+		[Fact]
+		public void ClusteredServiceStopsWhenItsPidIsKilled()
+		{
+			InNamespace(ns =>
+			{
+				using (ServerProcess server = new ServerProcess())
+				{
+					AddCluster(server, ServerProcess.FreePort());
+					server.Config.Save(Path.Combine(server.Folder, "AppServer.exe.config"));
+					string lockFile = Path.Combine(server.Folder, "service.lock");
+					Run("ip", "netns exec " + ns + " mono-service -l:" + lockFile + " -d:" + server.Folder + " AppServer.exe /s");
+					// Started once its three applications are loaded
+					Assert.True(ServerProcess.Eventually(() => Nodes(ns, server).Contains("MonoAppServer-Unix=") && server.ServerLog.Split(new string[] { ") loaded from " }, StringSplitOptions.None).Length == 4));
+
+					string pid = File.ReadAllText(lockFile).Trim();
+					Run("kill", pid);
+					bool stopped = ServerProcess.Eventually(() => !Directory.Exists("/proc/" + pid));
+					Process.Start("kill", "-9 " + pid).WaitForExit();
+					Assert.True(stopped);
+				}
+			});
+		}
+
+		[Fact]
+		public void LoadsAndWeightsReadTheSameInAnyCulture()
+		{
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				MembershipMessage message = new MembershipMessage("NodeB", "B", 1.5f, 8300);
+				message.MachineLoad = 2.25f;
+				byte[] bytes = message.ToBytes();
+				Assert.Equal("NodeB:B:2.25:8300", Encoding.ASCII.GetString(bytes));
+				Assert.Equal(2.25f, new MembershipMessage(bytes, bytes.Length).MachineLoad);
+
+				// A weight read as 1 instead of 0.001 gives a load of whole percents
+				XmlDocument doc = new XmlDocument();
+				doc.LoadXml("<loadCalculator refreshTime='20'><counter category='Processor' instanceName='_Total' counterName='% Processor Time' weight='0.001' /></loadCalculator>");
+				LinuxLoadCalculator linux = new LinuxLoadCalculator();
+				linux.Configure(new ConfigEntry(doc.DocumentElement));
+				DefaultLoadCalculator counters = new DefaultLoadCalculator();
+				counters.Configure(new ConfigEntry(doc.DocumentElement));
+				counters.GetCurrentLoad();
+				Thread.Sleep(300);
+				Assert.InRange(linux.GetCurrentLoad(), 0.0001f, 0.1f);
+				Assert.InRange(counters.GetCurrentLoad(), 0, 0.1f);
+				linux.Dispose();
 			}
 			finally
 			{
-				Run("ip", "netns del " + ns);
-				Directory.Delete("/etc/netns/" + ns, true);
+				Thread.CurrentThread.CurrentCulture = culture;
 			}
+		}
+
+		[Fact]
+		public void ProcessorTimeIsMeasuredSinceThePreviousReading()
+		{
+			ProcInfo processor = new ProcInfo("Processor", "_Total", "% Processor Time");
+			processor.NextValue();
+			// Every processor busy until the second reading
+			DateTime end = DateTime.Now.AddMilliseconds(500);
+			Thread[] busy = new Thread[Environment.ProcessorCount];
+			for (int i = 0; i < busy.Length; i++)
+			{
+				busy[i] = new Thread(() => { while (DateTime.Now < end) { } });
+				busy[i].Start();
+			}
+			foreach (Thread t in busy)
+				t.Join();
+			Assert.InRange(processor.NextValue(), 80, 100);
 		}
 
 		[Fact]

@@ -152,6 +152,11 @@ namespace Seldenex.Tests
 			get { return File.ReadAllText(Path.Combine(Folder, "MonoAppServer-Unix-startuplog.txt")); }
 		}
 
+		public string ServerLog
+		{
+			get { return File.ReadAllText(Path.Combine(Folder, "logs", "server.log")); }
+		}
+
 		/// <summary>
 		/// Presses Enter, as the console user does, and waits for the exit.
 		/// </summary>

@@ -65,7 +65,8 @@ namespace Seldenex.Tests
 			{
 				server.Config.Save(Path.Combine(server.Folder, "AppServer.exe.config"));
 				string lockFile = Path.Combine(server.Folder, "service.lock");
-				ServerProcess.Run(server.Folder, "mono-service", "-l:" + lockFile + " -d:" + server.Folder + " AppServer.exe /s").WaitForExit();
+				// The command line that the service installer registers
+				ServerProcess.Run(server.Folder, "mono-service", "-l:" + lockFile + " -d:" + server.Folder + " AppServer.exe /s -n=MonoAppServer-Unix -d=\"Mono Application Server\"").WaitForExit();
 				ServerProcess.WaitForPort(server.AdminPort, null);
 				Assert.Contains("Running as service", server.StartupLog);
 

@@ -30,6 +30,7 @@ namespace Seldenex.AppServer.Clustering
 			{
 				log.Debug("CollectorCheck Starting...");
 				this._CollectorCheck = new Thread(new ThreadStart(StartMachineCheck));
+				this._CollectorCheck.IsBackground = true;
 				this._CollectorCheck.Start();					
             }
 			catch( Exception e )

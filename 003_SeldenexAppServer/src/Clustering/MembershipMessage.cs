@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Globalization;
 using System.Collections.Specialized;
 
 namespace Seldenex.AppServer.Clustering
@@ -30,7 +31,7 @@ namespace Seldenex.AppServer.Clustering
                 throw new FormatException( "Membership message does not contain all required fields." );
             _MachineName = Parts[0];
             _InstanceName = Parts[1];
-            _MachineLoad = float.Parse(Parts[2]);
+            _MachineLoad = float.Parse(Parts[2], CultureInfo.InvariantCulture);
             _AdminPort = int.Parse(Parts[3]);
         }
 
@@ -53,7 +54,7 @@ namespace Seldenex.AppServer.Clustering
                 MessageBuilder.Add( ":" );
                 MessageBuilder.Add( _InstanceName );
                 MessageBuilder.Add( ":" );
-                MachineLoadOffset = MessageBuilder.Add( _MachineLoad.ToString() );
+                MachineLoadOffset = MessageBuilder.Add( _MachineLoad.ToString(CultureInfo.InvariantCulture) );
                 MessageBuilder.Add( ":" );
                 MessageBuilder.Add( _AdminPort.ToString() );
             }
@@ -66,7 +67,7 @@ namespace Seldenex.AppServer.Clustering
         { get { return this._InstanceName; } }
 
         public float MachineLoad
-        { get { return this._MachineLoad; } set { this._MachineLoad = value; if(MessageBuilder!=null) MessageBuilder[MachineLoadOffset] = MachineLoad.ToString(); } }
+        { get { return this._MachineLoad; } set { this._MachineLoad = value; if(MessageBuilder!=null) MessageBuilder[MachineLoadOffset] = MachineLoad.ToString(CultureInfo.InvariantCulture); } }
 
         public int AdminPort
         { get { return this._AdminPort; } }

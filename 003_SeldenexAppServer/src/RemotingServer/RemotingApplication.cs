@@ -92,10 +92,7 @@ namespace Seldenex.AppServer.RemotingServer
 
 		public IApplicationAssembly[] GetLoadedAssemblies()
 		{
-			ArrayList assemblies = new ArrayList();
-			foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-				assemblies.Add(new ApplicationAssembly(a));
-			return (IApplicationAssembly[])assemblies.ToArray(typeof(IApplicationAssembly));
+			return ApplicationAssembly.FromCurrentDomain();
 		}
 	}
 }

@@ -21,8 +21,8 @@ namespace Seldenex.AppServer.WebServer
 	{
 		private int _Port;
 		private VirtualDirectory[] _VirtualDirectories;
-		// Each virtual directory's ASP.NET domain, with a WebHost serving it
-		private ArrayList _Domains;
+		// Each virtual directory's ASP.NET domain, with the WebHost serving it
+		private Hashtable _Domains = new Hashtable();
 
 		public WebApplication()
 		{
@@ -54,7 +54,6 @@ namespace Seldenex.AppServer.WebServer
 
 		object StartHosts()
 		{
-			ArrayList domains = new ArrayList();
 			foreach (VirtualDirectory directory in _VirtualDirectories)
 			{
 				// Mono's hosting makes the ASP.NET domain; this server's values are set on it, so
@@ -64,21 +63,28 @@ namespace Seldenex.AppServer.WebServer
 				domain.SetData("AppServer.InstanceName", AppServer.InstanceConfig.InstanceName);
 				WebHost host = (WebHost)domain.CreateInstanceFromAndUnwrap(typeof(WebHost).Assembly.Location, typeof(WebHost).FullName);
 				host.Start(_Port, directory.vPath, directory.Path);
-				domains.Add(domain);
+				_Domains[domain] = host;
 			}
-			_Domains = domains;
 			return null;
 		}
 
 		public override void Unload()
 		{
 			base.Unload();
-			if (_Domains != null)
-			{
-				foreach (AppDomain domain in _Domains)
-					AppDomain.Unload(domain);
-				_Domains = null;
-			}
+			foreach (AppDomain domain in _Domains.Keys)
+				AppDomain.Unload(domain);
+			_Domains.Clear();
+		}
+
+		/// <summary>
+		/// The assemblies of its ASP.NET domains; none while unloaded.
+		/// </summary>
+		public override IApplicationAssembly[] GetLoadedAssemblies()
+		{
+			ArrayList assemblies = new ArrayList();
+			foreach (WebHost host in _Domains.Values)
+				assemblies.AddRange((IApplicationAssembly[])OutsideCallContext(() => host.GetLoadedAssemblies()));
+			return (IApplicationAssembly[])assemblies.ToArray(typeof(IApplicationAssembly));
 		}
 
 		public int Port

@@ -34,6 +34,11 @@ namespace Seldenex.AppServer.WebServer
 			AppDomain.CurrentDomain.DomainUnload += delegate { _Listener.Close(); };
 		}
 
+		public IApplicationAssembly[] GetLoadedAssemblies()
+		{
+			return ApplicationAssembly.FromCurrentDomain();
+		}
+
 		void OnContext(IAsyncResult ar)
 		{
 			HttpListenerContext context;
