@@ -46,13 +46,14 @@ namespace Seldenex.AppServer.Clustering {
 		/// listener keeps taking connections.
 		/// </summary>
 		public override void OnAccept(IAsyncResult ar) {
+			Socket connectingSocket = null;
 			try {
 				// Get the connecting socket and pass it to our portmap delegate
-				Socket connectingSocket = this.ListenSocket.EndAccept(ar);
+				connectingSocket = this.ListenSocket.EndAccept(ar);
 				if(connectingSocket != null) {
 					EndPoint bestEp = GetBestMachine(this._DestinationPort);
 					// Casts bestEp unchecked, so with no nodes this throws and the catch below
-					// only writes the message.
+					// closes the connection.
 					log.Debug("Load balancing connection " + System.Environment.MachineName + ":" + Port + " -> " + ((IPEndPoint)bestEp).Address.ToString() + ":" + ((IPEndPoint)bestEp).Port);
 					PortMapClient client = new PortMapClient( (Socket) connectingSocket,
 						new Org.Mentalis.Proxy.DestroyDelegate(RemoveClient),
@@ -62,7 +63,11 @@ namespace Seldenex.AppServer.Clustering {
 				}
 				
 			}	catch(Exception e) {
-				Console.WriteLine(e.Message);
+				// A stopped listener accepts nothing; a connection that can't be relayed is closed
+				if(connectingSocket != null) {
+					log.Error("Unable to balance the connection", e);
+					connectingSocket.Close();
+				}
 			}
       // Runs even when handling the connection failed; if re-arming throws, the listener disposes
       // itself and stops accepting.

@@ -71,10 +71,11 @@ namespace Seldenex.Security
         {
             if (File.Exists(filename))
             {
-                FileStream fs = new FileStream(filename, FileMode.Open);
-                XmlSerializer Serializer = new XmlSerializer(typeof(User[]));
-                users = (User[])Serializer.Deserialize(fs);
-                fs.Close();
+                using (FileStream fs = new FileStream(filename, FileMode.Open))
+                {
+                    XmlSerializer Serializer = new XmlSerializer(typeof(User[]));
+                    users = (User[])Serializer.Deserialize(fs);
+                }
             }
             else
                 throw new InvalidOperationException("Missing user store: " + filename);

@@ -57,22 +57,54 @@ namespace Seldenex.Security
             return Value;
         }
 
+        // New hashes are salted and stretched: PBKDF2 over the format's HMAC, with the salt
+        // stored after the hash. A stored hash no longer than the digest has no salt; it is the
+        // plain digest of the password, as earlier user files hold it.
+        private const int SaltSize = 16;
+        private const int Iterations = 10000;
+
         public bool IsEqual(string ClearPassword)
         {
-            string Hash =  ClearToHash(_HashFormat, ClearPassword);
+            byte[] Stored = Convert.FromBase64String(_PasswordHash);
+            byte[] Salt = new byte[Math.Max(0, Stored.Length - HashAlgorithm.Create(_HashFormat).HashSize / 8)];
+            Array.Copy(Stored, Stored.Length - Salt.Length, Salt, 0, Salt.Length);
+            string Hash =  ClearToHash(_HashFormat, ClearPassword, Salt);
             return _PasswordHash == Hash;
         }
 
-        private static string ClearToHash(string HashFormat, string ClearPassword)
+        private static string ClearToHash(string HashFormat, string ClearPassword, byte[] Salt)
         {
             HashAlgorithm alg = HashAlgorithm.Create(HashFormat);
-            byte[] Hash = alg.ComputeHash(System.Text.Encoding.ASCII.GetBytes(ClearPassword));
-            return Convert.ToBase64String(Hash);
+            byte[] Password = System.Text.Encoding.UTF8.GetBytes(ClearPassword);
+            byte[] Hash;
+            if (Salt.Length == 0)
+                Hash = alg.ComputeHash(Password);
+            else
+            {
+                HMAC hmac = HMAC.Create("HMAC" + (HashFormat == "SHA" ? "SHA1" : HashFormat.Replace("-", "")));
+                hmac.Key = Password;
+                byte[] Block = new byte[Salt.Length + 4];
+                Salt.CopyTo(Block, 0);
+                Block[Block.Length - 1] = 1;
+                Hash = new byte[alg.HashSize / 8];
+                for (int i = 0; i < Iterations; i++)
+                {
+                    Block = hmac.ComputeHash(Block);
+                    for (int j = 0; j < Hash.Length; j++)
+                        Hash[j] ^= Block[j];
+                }
+            }
+            byte[] Data = new byte[Hash.Length + Salt.Length];
+            Hash.CopyTo(Data, 0);
+            Salt.CopyTo(Data, Hash.Length);
+            return Convert.ToBase64String(Data);
         }
 
         public static PasswordContainer FromClearText(string HashFormat, string ClearPassword)
         {
-            string hashData = ClearToHash(HashFormat,ClearPassword);
+            byte[] Salt = new byte[SaltSize];
+            new RNGCryptoServiceProvider().GetBytes(Salt);
+            string hashData = ClearToHash(HashFormat,ClearPassword, Salt);
             return new PasswordContainer(HashFormat, hashData);
         }
 

@@ -68,6 +68,9 @@ namespace Seldenex.Security
 			System.Threading.Thread.CurrentPrincipal = null;
 		}
 	    } catch(Exception e) {
+		// The call runs as nobody rather than as the thread's previous caller
+		if (!bClientSide)
+		    System.Threading.Thread.CurrentPrincipal = null;
 		Console.WriteLine("Error in ProcessMessageStart: " + e.Message);
 		Console.WriteLine(e.StackTrace);
 		Console.WriteLine("reqMsg.Properties:");
@@ -107,8 +110,7 @@ namespace Seldenex.Security
 			if (MethodName == "Authenticate") {
 			    string host = GetHostFromUri(oriUri.SessionID);
 			    
-			    if (table[host] == null)
-				table.Add(host, (replyMsg as MethodResponse).ReturnValue);
+			    table[host] = (replyMsg as MethodResponse).ReturnValue;
 			}
 		    } catch (Exception e) {
 			string s = e.Message;

@@ -16,7 +16,7 @@ namespace Seldenex.Security
         private ILog log;
         private IUserStorageProvider _SecurityStorage;
 
-        private static Hashtable SessionList = new Hashtable();
+        private static Hashtable SessionList = Hashtable.Synchronized(new Hashtable());
         /// <summary>
         /// Get User Session
         /// </summary>
@@ -155,7 +155,9 @@ namespace Seldenex.Security
         public virtual void Signoff()
         {
             log.Info(string.Format("User '{0}' logged off", CurrentUser.Username));
-            SessionList.Remove(CurrentSessionID);
+            // A later web request may carry the forms ticket without the session in its call context
+            if (CurrentSessionID != null)
+                SessionList.Remove(CurrentSessionID);
         }
     }
 }

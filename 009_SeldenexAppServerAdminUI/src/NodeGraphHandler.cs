@@ -18,7 +18,7 @@ namespace Seldenex.AppServer.Admin.UI
         /// </summary>
 		public bool IsReusable 
 		{
-			get{ return true; }
+			get{ return false; }
 		}
 		
 		protected PlotSurface2D surface;
@@ -82,6 +82,9 @@ namespace Seldenex.AppServer.Admin.UI
             image.Save(ms, ImageFormat.Png);
             context.Response.ContentType = "image/png";
             context.Response.BinaryWrite(ms.ToArray());
+            g.Dispose();
+            image.Dispose();
+            surface.Legend.Font.Dispose();
         }
 
         private void SamplesToArray(string Category, string SampleName, out double[] x, out double[] y, int Factor)

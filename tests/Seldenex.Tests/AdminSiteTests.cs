@@ -202,7 +202,11 @@ namespace Seldenex.Tests
 	// One manager for the application: it registers the call context property once
 	static FormsSecurityManager security = new FormsSecurityManager(log4net.LogManager.GetLogger(""forms""), new Config());
 	protected void Page_Load(object sender, EventArgs e) {
-		Response.Write(security.Authenticate(""admin"", Request[""password""]) != null);
+		if (Request[""password""] != null)
+			Response.Write(security.Authenticate(""admin"", Request[""password""]) != null);
+		else
+			// A later request: the forms ticket, but no session in the call context
+			System.Runtime.Remoting.Messaging.CallContext.FreeNamedDataSlot(""Security.SessionID"");
 		if (Request[""signoff""] != null)
 			security.Signoff();
 	}
@@ -214,7 +218,7 @@ namespace Seldenex.Tests
 				Assert.DoesNotContain("AUTH=", browser.Headers["Set-Cookie"]);
 				Assert.Equal("True", browser.Get("default.aspx?password=admin"));
 				Assert.Matches("AUTH=[^;]{20,}", browser.Headers["Set-Cookie"]);
-				browser.Get("default.aspx?password=admin&signoff=1");
+				browser.Get("default.aspx?signoff=1");
 				Assert.Matches("AUTH=;.*expires=", browser.Headers["Set-Cookie"]);
 			}
 		}

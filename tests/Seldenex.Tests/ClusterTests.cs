@@ -10,6 +10,7 @@ using System.Threading;
 using System.Xml;
 using Seldenex.AppServer;
 using Seldenex.AppServer.Clustering;
+using Seldenex.AppServer.Configuration;
 using Seldenex.AppServer.SysInfo;
 using Seldenex.Configuration;
 using Xunit;
@@ -178,6 +179,32 @@ namespace Seldenex.Tests
 			foreach (Thread t in busy)
 				t.Join();
 			Assert.InRange(processor.NextValue(), 80, 100);
+		}
+
+		[Fact]
+		public void DisposedMembershipStopsAndWithoutAClusterThereAreNoMachines()
+		{
+			const string instance = "<serverInstance adminPort='1' loggingPort='2'><security storageProvider='S' />{0}</serverInstance>";
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml(string.Format(instance, ""));
+			Assert.Empty(new ClusterServices(new ServerInstanceConfig(doc.DocumentElement)).GetMachines());
+
+			InNamespace(ns =>
+			{
+				string script = Path.Combine(Path.GetTempPath(), ns + ".cs");
+				File.WriteAllText(script, "var doc = new System.Xml.XmlDocument();\n" +
+					"doc.LoadXml(\"" + string.Format(instance, "<cluster name='t' localAddr='0.0.0.0' mcastAddr='239.7.7.7' mcastPort='" + ServerProcess.FreePort() + "' />") + "\");\n" +
+					"new Seldenex.AppServer.Clustering.ClusterMembership(log4net.LogManager.GetLogger(\"t\"), new Seldenex.AppServer.Configuration.ServerInstanceConfig(doc.DocumentElement)).Dispose();\n" +
+					"Console.WriteLine(\"disposed\");\n");
+				string references = string.Join(" ", new string[] { "Seldenex.AppServer", "Seldenex.Configuration", "log4net" }.Select(a => "-r:" + Path.Combine(ServerProcess.RunDir, a + ".dll")));
+				Process p = ServerProcess.Run(ServerProcess.RunDir, "ip", "netns exec " + ns + " csharp " + references + " " + script);
+				bool exited = p.WaitForExit(30000);
+				if (!exited)
+					p.Kill();
+				File.Delete(script);
+				Assert.True(exited);
+				Assert.Contains("disposed", p.StandardOutput.ReadToEnd());
+			});
 		}
 
 		[Fact]

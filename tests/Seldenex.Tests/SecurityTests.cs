@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
 using System.Xml;
 using log4net;
 using Seldenex.Configuration;
@@ -68,6 +70,20 @@ namespace Seldenex.Tests
 			Assert.Equal(format, stored.HashFormat);
 			Assert.True(stored.IsEqual("secret"));
 			Assert.False(stored.IsEqual("Secret"));
+		}
+
+		[Fact]
+		public void PasswordsAreSaltedAndStretchedAndEarlierPlainHashesStillCheck()
+		{
+			PasswordContainer first = PasswordContainer.FromClearText("SHA256", "secret");
+			Assert.NotEqual(first.Hash, PasswordContainer.FromClearText("SHA256", "secret").Hash);
+			byte[] stored = Convert.FromBase64String(first.Hash);
+			byte[] salt = stored.Skip(32).ToArray();
+			Assert.Equal(new Rfc2898DeriveBytes("secret", salt, 10000, HashAlgorithmName.SHA256).GetBytes(32), stored.Take(32).ToArray());
+
+			// The shipped administrator's plain SHA1 of "admin"
+			Assert.True(new PasswordContainer("{SHA1}0DPiKuNIrrVmD8IUCuw1hQxNqZc=").IsEqual("admin"));
+			Assert.False(PasswordContainer.FromClearText("MD5", "pässword").IsEqual("pössword"));
 		}
 
 		[Fact]

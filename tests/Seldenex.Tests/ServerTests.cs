@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.Remoting.Messaging;
 using System.Xml;
 using Seldenex.AppServer;
 using Seldenex.AppServer.Clustering;
@@ -110,6 +111,11 @@ namespace Seldenex.Tests
 				security.DeleteUser(bob);
 				Assert.Null(security.GetUser("bob"));
 				Assert.DoesNotContain("bob", File.ReadAllText(Path.Combine(server.Folder, "users.xml")));
+
+				// A call whose session can't be looked up runs as nobody, not as the caller before it
+				CallContext.SetData("Security.SessionID", new LogicalCallContextData(null));
+				Assert.False(security.IsLoggedIn);
+				CallContext.FreeNamedDataSlot("Security.SessionID");
 			}
 		}
 

@@ -190,7 +190,7 @@ namespace Seldenex.AppServer.Clustering
 			}
 			finally
 			{
-				if(MulticastSocket!=null && MulticastSocket.Connected)
+				if(MulticastSocket!=null)
 					MulticastSocket.Close();
 			}
 		}
@@ -199,9 +199,11 @@ namespace Seldenex.AppServer.Clustering
 		{
 			if(this._MonThread != null)
 			{
-				this._MonThread.Join();
 				this._MonThread.Abort();
+				this._MonThread.Join();
 			}
+			if(this._CollectorCheck != null)
+				this._CollectorCheck.Abort();
 		}
     }
 }

@@ -60,9 +60,12 @@ namespace Seldenex.AppServer.Clustering
 		}
 
 		/// <summary>
-		///  Returns a configuration hashtable of available machines and configuration
+		///  Returns a configuration hashtable of available machines and configuration; empty
+		///  while clustering is not enabled
 		/// </summary>
 		public Hashtable GetMachines() {
+			if(membership == null)
+				return new Hashtable();
 			return membership.GetMachines();
 		}
 	

@@ -105,7 +105,7 @@ namespace Seldenex.AppServer.Logging
 		{
 			string Name = "App." + ApplicationName;
 
-			XmlNode logger = AppLogConfigXml.SelectSingleNode(string.Concat("logger[@name='", Name, "']"));
+			XmlNode logger = AppLogConfigXml.DocumentElement.SelectSingleNode(string.Concat("logger[@name='", Name, "']"));
 			if(logger != null)
 				logger.ParentNode.RemoveChild(logger);
 

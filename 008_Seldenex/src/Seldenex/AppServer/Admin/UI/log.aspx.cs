@@ -89,7 +89,9 @@ namespace Seldenex.AppServer.Admin.UI {
 
 		private void LogGrid_PageIndexChanged(object source, DataGridPageChangedEventArgs e) 
 		{
-			// Throws if the session has expired and "Log" is gone.
+			// Reloads the log when the session has lost it
+			if (Session["Log"] == null)
+				LoadData();
 			LogGrid.DataSource = ((DataTable) Session["Log"]).DefaultView; 
 			LogGrid.CurrentPageIndex = e.NewPageIndex;
 			LogGrid.DataBind(); 
