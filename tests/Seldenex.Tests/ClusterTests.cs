@@ -102,6 +102,11 @@ namespace Seldenex.Tests
 					Assert.True(ServerProcess.Eventually(() => (nodes = Nodes(ns, second)).Contains("MonoAppServer-Unix=")), nodes + second.Output);
 					Assert.InRange(Load(nodes, "MonoAppServer-Unix"), 0, 100);
 
+					// A member whose name this machine can't resolve is passed over
+					Run("ip", "netns exec " + ns + " csharp -e 'var b = System.Text.Encoding.ASCII.GetBytes(\"nosuchhost:X:1:8300\"); new System.Net.Sockets.UdpClient().Send(b, b.Length, \"239.7.7.7\", " + mcastPort + ");'");
+					Thread.Sleep(2000);
+					Assert.False(first.Process.HasExited, first.Output);
+
 					second.Stop();
 					Assert.True(ServerProcess.Eventually(() => !Nodes(ns, first).Contains("Second=")));
 				}

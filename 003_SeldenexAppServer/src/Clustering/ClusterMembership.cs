@@ -178,7 +178,17 @@ namespace Seldenex.AppServer.Clustering
 						{
 							NodeInfo node = this._tblMachines[ GetMachineKey( msg.MachineName, msg.InstanceName ) ] as NodeInfo;
 							if(node == null )
-								this.Register( new NodeInfo( msg.MachineName, msg.InstanceName, msg.MachineLoad, msg.AdminPort ) );
+							{
+								// A host that can't be resolved here can't be reached either
+								try
+								{
+									this.Register( new NodeInfo( msg.MachineName, msg.InstanceName, msg.MachineLoad, msg.AdminPort ) );
+								}
+								catch( SocketException e )
+								{
+									log.Debug( "Discarding membership message of an unknown host: " + msg.MachineName, e );
+								}
+							}
 							else
 							{
 								log.Debug(string.Format("Updating machineInfo for {0}", msg.MachineName));
