@@ -56,10 +56,13 @@ namespace Seldenex.Tests
 		{
 			using (ServerProcess server = new ServerProcess())
 			{
+				// The balancer's type comes from an assembly of its own, which the site must find too
+				server.AddApplication("balancer", "<application name='balancer' type='BalancerApplication'><portMap><port listen='" + ServerProcess.FreePort() + "' destination='" + server.AdminPort + "' /></portMap></application>");
 				server.Start();
 				Browser browser = LogIn(server);
 				string node = browser.Get("node.aspx?node=" + Environment.MachineName + "&instance=MonoAppServer-Unix");
 				Assert.Matches(new Regex("greeting</a>.*?Loaded.*?RemotingApplication", RegexOptions.Singleline), node);
+				Assert.Matches(new Regex("balancer</a>.*?Loaded.*?BalancerApplication", RegexOptions.Singleline), node);
 				Assert.Contains("Processors", node);
 
 				byte[] graph = browser.Send("nodegraph.axd", null, null);
