@@ -1,4 +1,4 @@
-<%@ Page language="c#" Inherits="Seldenex.AppServer.Admin.UI.WebForm1" %>
+<%@ Page language="c#" Inherits="Seldenex.AppServer.Admin.UI.node" %>
 <%@ Register TagPrefix="UC" Namespace="ASP" Assembly="Seldenex.AppServer.Admin.UI" %>
 <!DOCTYPE HTML PUBLIC "-//W3C//DTD HTML 4.0 Transitional//EN" >
 <HTML>

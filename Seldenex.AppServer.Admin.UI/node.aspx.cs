@@ -10,9 +10,9 @@ using System.Web.UI.HtmlControls;
 namespace Seldenex.AppServer.Admin.UI
 {
 	/// <summary>
-	/// Summary description for WebForm1.
+	/// Summary description for node.
 	/// </summary>
-	public class WebForm1 : System.Web.UI.Page, IRequiresSessionState
+	public class node : System.Web.UI.Page, IRequiresSessionState
 	{
 		protected ASP.header_ascx Header1 = null;
 		protected System.Web.UI.WebControls.DataGrid AppGrid;
@@ -67,7 +67,7 @@ namespace Seldenex.AppServer.Admin.UI
 		/// <summary>
 		/// Number of category rows inserted so far; offsets later insert positions.
 		/// </summary>
-		private int j = 0;
+		private int CategoryRows = 0;
 
 		protected string ConvertStatus(bool Loaded)
 		{
@@ -113,7 +113,7 @@ namespace Seldenex.AppServer.Admin.UI
 				{
 					LastCategory = item.Category;
 					//Create the new row and add it to the table. 
-					j ++;
+					CategoryRows ++;
 					// The grid renders through a single child Table, whose rows include the header
 					// row.
 					Table dataTable = (System.Web.UI.WebControls.Table)DataGrid1.Controls[0];
@@ -128,10 +128,10 @@ namespace Seldenex.AppServer.Admin.UI
 					contentCell.Controls.Add(nameLabel);
 					DataGridItem infoRow = new DataGridItem(0, 0, ListItemType.Item);
 					infoRow.Cells.Add(contentCell);
-					// ItemIndex plus j counts the header row and the category rows already added,
-					// placing this one just above the current item, e.g. the first item at index 0
-					// with j 1 goes to row 1.
-					dataTable.Rows.AddAt(e.Item.ItemIndex + j, infoRow);
+					// ItemIndex plus CategoryRows counts the header row and the category rows already
+					// added, placing this one just above the current item, e.g. the first item at
+					// index 0 with CategoryRows 1 goes to row 1.
+					dataTable.Rows.AddAt(e.Item.ItemIndex + CategoryRows, infoRow);
 				}
 			}
 		}
