@@ -103,34 +103,33 @@ namespace Seldenex.AppServer.Admin.UI
 				// On the first request the details tab is shown; a folderpath in the query string
 				// switches to the files tab below, because directory links come back as plain GET
 				// requests.
-				ResetCells(0);
+				ResetCells(ViewDetailsIndex);
 				
 				if(App.Type == "AdminApplication" )
 				{
 					ButtonPanel.Visible = false;
 				}
 				
-				// Cell 4 is the sessions tab and cell 2 the assemblies tab; FTP applications show
-				// sessions, all others show assemblies.
+				// FTP applications show the sessions tab, all others the assemblies tab.
 				if(App.Type != "FTPApplication") 
 				{
-					Table1.Rows[0].Cells[4].Visible = false;
+					Table1.Rows[0].Cells[ViewSessionIndex].Visible = false;
 				}
 				else
 				{
-					Table1.Rows[0].Cells[2].Visible = false;
+					Table1.Rows[0].Cells[ViewAssemblyIndex].Visible = false;
 				}
 				
 				
 				if(Request["folderpath"] != null)
 				{
-					// Runs after ResetCells(0), so the files tab replaces details as the selected
-					// tab.
-					ResetCells(1);
+					// Runs after ResetCells(ViewDetailsIndex), so the files tab replaces details as
+					// the selected tab.
+					ResetCells(ViewFilesIndex);
 				}
 				
 				//Log is current not enabled, so make it invisible
-				Table1.Rows[0].Cells[3].Visible = false;
+				Table1.Rows[0].Cells[ViewLogIndex].Visible = false;
 			}
 			
 			AppLabel.Text = Server.HtmlEncode(Name);
