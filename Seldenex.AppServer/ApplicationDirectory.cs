@@ -45,10 +45,8 @@ namespace Seldenex.AppServer {
 		/// </summary>
 		public ApplicationDirectory[] GetDirectories() {
 			ArrayList dirs = new ArrayList();
-			DirectoryInfo directory;
 			foreach(DirectoryInfo d in dir.GetDirectories()) {
-				directory = (DirectoryInfo)d;
-				dirs.Add(new ApplicationDirectory(directory));
+				dirs.Add(new ApplicationDirectory(d));
 			}
 
 			return (ApplicationDirectory[])(dirs.ToArray(typeof(ApplicationDirectory)));
@@ -60,10 +58,8 @@ namespace Seldenex.AppServer {
 		/// </summary>
 		public ApplicationFile[] GetFiles() {
 			ArrayList files = new ArrayList();
-			FileInfo file;
 			foreach(FileInfo f in dir.GetFiles()) {
-				file = (FileInfo)f;
-				files.Add(new ApplicationFile(file));
+				files.Add(new ApplicationFile(f));
 			}
 
 			return (ApplicationFile[])(files.ToArray(typeof(ApplicationFile)));

@@ -90,9 +90,6 @@ namespace Seldenex.AppServer {
 				if(attributes == null || attributes.Length == 0)
 					continue;
 		  
-				// Get the actual attribute from our array of attributes
-				PublishedEventAttribute pea = (PublishedEventAttribute) attributes[0];
-	  
 				// Use the event type full name as a filter.
 				if(SubscriptionTypeFilter != null && !ei.EventHandlerType.FullName.StartsWith(SubscriptionTypeFilter))
 					continue;
@@ -101,10 +98,10 @@ namespace Seldenex.AppServer {
 				object eh = f.GetEventHandler(ei);
 
 				// Get the delegate
-				Delegate test = Delegate.CreateDelegate(ei.EventHandlerType, eh, "CustomEventHandler");
+				Delegate handler = Delegate.CreateDelegate(ei.EventHandlerType, eh, "CustomEventHandler");
 
 				// Handle event "normally", driven from remote object
-				ei.AddEventHandler(o, test);
+				ei.AddEventHandler(o, handler);
 
 				// We can also use Reflection to get the event
 				// handler again and attach another let's say

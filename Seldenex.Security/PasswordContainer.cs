@@ -157,8 +157,8 @@ namespace Seldenex.Security
 
         public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            info.AddValue("hashFormat", (string)_HashFormat);
-            info.AddValue("passwordHash", (string)_PasswordHash);
+            info.AddValue("hashFormat", _HashFormat);
+            info.AddValue("passwordHash", _PasswordHash);
         }
     }
 }

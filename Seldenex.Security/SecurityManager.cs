@@ -147,8 +147,7 @@ namespace Seldenex.Security
         {
             get
             {
-                bool result = (_SecurityStorage as IEditableUserStorageProvider)==null;
-                return result;
+                return (_SecurityStorage as IEditableUserStorageProvider)==null;
             }
         }
 

@@ -91,9 +91,8 @@ namespace Seldenex.AppServer.Clustering
 
 				lock(this._tblMachines)
 				{
-					foreach(object o in this._tblMachines.Values)
+					foreach(NodeInfo node in this._tblMachines.Values)
 					{
-						NodeInfo node = (NodeInfo) o;
 						if(node.MachineName != Environment.MachineName || config.InstanceName != node.InstanceName )
 						{
 							TimeSpan span = System.DateTime.Now.Subtract(node.LastStatusUpdate);

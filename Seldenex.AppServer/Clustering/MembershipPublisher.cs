@@ -57,7 +57,6 @@ namespace Seldenex.AppServer.Clustering
 			 Socket ret = new Socket( AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp );
 			// Connect to the multicast group
 			ret.Connect( ep );
-             MulticastOption mcastOption = new MulticastOption(config.mcastGroup);
 
              return ret;
 		}
@@ -148,7 +147,7 @@ namespace Seldenex.AppServer.Clustering
 				// the calculator.
 				if(mc != null && mc.Connected)
 					mc.Close();
-				if( LoadCalculator is IDisposable && LoadCalculator != null )
+				if( LoadCalculator is IDisposable )
 					(LoadCalculator as IDisposable).Dispose();
 			}
 

@@ -52,8 +52,7 @@ namespace Seldenex.AppServer.Configuration
 		public ApplicationBase ApplicationFactory()
 		{
 			ObjectHandle unknownObject = Activator.CreateInstance(AssemblyName, TypeName);
-			ApplicationBase applicationObject = (ApplicationBase)unknownObject.Unwrap();
-			return applicationObject;
+			return (ApplicationBase)unknownObject.Unwrap();
 		}
 	}
 }

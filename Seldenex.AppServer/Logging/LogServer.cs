@@ -70,8 +70,7 @@ namespace Seldenex.AppServer.Logging
                                                     null );
 			if( handle == null )
 				throw new InvalidOperationException( "LogService CreateInstance failed" );
-			object svc = handle.Unwrap();
-			LogService = (LogService) svc;
+			LogService = (LogService) handle.Unwrap();
 			LogService.RegisterRemoteChannel();
 
 			// read the application log configuration file and configure log4net

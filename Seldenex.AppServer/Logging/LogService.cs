@@ -50,7 +50,7 @@ namespace Seldenex.AppServer.Logging {
 		public void RegisterRemoteChannel() {
 		
 				// Construct our channel and related services.
-				log4net.Config.XmlConfigurator.Configure((XmlElement)this.ServerLogConfigXml.DocumentElement);
+				log4net.Config.XmlConfigurator.Configure(this.ServerLogConfigXml.DocumentElement);
 
 				IDictionary channelProperties = new Hashtable();
 			
