@@ -162,15 +162,15 @@ namespace Seldenex.AppServer.Admin.UI
 
 				// Each role is shown as "ApplicationName:Role", and that joined string is what the
 				// user is tested against and what gets saved.
-				foreach (ApplicationBase base1 in server.Applications) 
+				foreach (ApplicationBase app in server.Applications) 
 				{
-					string[] baseRoles = base1.GetPublishedRoles();
+					string[] baseRoles = app.GetPublishedRoles();
 
 					// An application that publishes no roles returns null, which is skipped.
 					if (baseRoles != null) 
 						foreach (string role in baseRoles) 
 						{
-							string roleName = base1.Name + ":" + role;
+							string roleName = app.Name + ":" + role;
 
 							if (u.IsInRole(roleName))
 								this.SelectedRoles.Items.Add(roleName);

@@ -75,12 +75,12 @@ namespace  Seldenex.AppServer
             {
 				// InnerList skips the CollectionBase hooks. Entries are not null because every
 				// write shown here goes through List, which rejects null.
-				foreach( ApplicationBase base_ in this.InnerList )
+				foreach( ApplicationBase app in this.InnerList )
 				{
 					// ToLower uses the current culture and allocates two strings per comparison.
 					// An application whose Name is null throws here.
-					if( base_.Name.ToLower() == AppName.ToLower() )
-						return base_;
+					if( app.Name.ToLower() == AppName.ToLower() )
+						return app;
 				}
 				return null;
             }

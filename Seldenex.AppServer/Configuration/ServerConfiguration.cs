@@ -63,11 +63,11 @@ namespace Seldenex.AppServer.Configuration
 
 		public static object LoadPlugin( string typeName, string description )
 		{
-			System.Type dll = Type.GetType(typeName);
-			if( dll == null )
+			System.Type type = Type.GetType(typeName);
+			if( type == null )
 				throw new ConfigurationException( string.Format("Missing {0}: {1}", description, typeName ) );
 
-            return Activator.CreateInstance(dll);
+            return Activator.CreateInstance(type);
 		}
 	}
 }
