@@ -76,13 +76,13 @@ namespace Seldenex.AppServer.Admin.UI
             object oInstance = AppDomain.CurrentDomain.GetData("AppServer.InstanceName");
             if (oDefaultPort != null)
             {
-                // we weren't hosted by an application server; use the values from AppServer configuration
+                // we were hosted by an application server; use the values from AppServer configuration
                 AdminPort = (int)oDefaultPort;
                 InstanceName = (string)oInstance;
             }
             else
             {
-                // we were hosted by an application server - use values from web.config (these are set in the image
+                // we weren't hosted by an application server - use values from web.config (these are set in the image
                 // at build time)
                 InstanceName = ConfigurationSettings.AppSettings["Admin.InstanceName"];
                 string port = ConfigurationSettings.AppSettings["Admin.Port"];
