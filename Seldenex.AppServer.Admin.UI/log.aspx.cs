@@ -17,7 +17,7 @@ namespace Seldenex.AppServer.Admin.UI {
 	public class log : System.Web.UI.Page, IRequiresSessionState
 	{	   		   
 
-		protected new ASP.global_asax ApplicationInstance
+		protected ASP.global_asax ApplicationInstance
 		{   		   		    			    
 			get
 			{		    				
@@ -25,7 +25,7 @@ namespace Seldenex.AppServer.Admin.UI {
 			}
 		}	    
 
-		protected new DefaultProfile Profile {
+		protected DefaultProfile Profile {
 			get {
 				return (DefaultProfile)Context.Profile;
 			}

@@ -19,9 +19,8 @@ namespace Seldenex.Security
 		    		// Authenticate
 		    		int timeout = HttpContext.Current.Session.Timeout - 1;
 		    		HttpContext context = HttpContext.Current;
-		    		string ticket = string.Empty;
 		    		FormsAuthenticationTicket Ticket = new FormsAuthenticationTicket(1, Username, DateTime.Now, DateTime.Now.AddMinutes(timeout), false, null);
-		    		ticket = FormsAuthentication.Encrypt(Ticket);
+		    		string ticket = FormsAuthentication.Encrypt(Ticket);
 		    		HttpCookie cookie = new HttpCookie(FormsAuthentication.FormsCookieName, ticket);
 		    		context.Response.Cookies.Add(cookie);
 			}

@@ -112,8 +112,7 @@ namespace Seldenex.Security
 			    
 			    table[host] = (replyMsg as MethodResponse).ReturnValue;
 			}
-		    } catch (Exception e) {
-			string s = e.Message;
+		    } catch (Exception) {
 		    }
 		}
 	    }
