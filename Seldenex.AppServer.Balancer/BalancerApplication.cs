@@ -46,7 +46,7 @@ namespace Seldenex.AppServer.Clustering {
 				int listenPort = Int32.Parse(e.ReadSetting("@listen"));
 				int destPort = Int32.Parse(e.ReadSetting("@destination"));
 
-				Log.Info(string.Format("Starting Load Balancer on " + System.Environment.MachineName + ":" + listenPort + " (Destination Port: " + destPort + ")", new object[] {}));
+				Log.Info("Starting Load Balancer on " + System.Environment.MachineName + ":" + listenPort + " (Destination Port: " + destPort + ")");
 				PortMapListener listener = new PortMapListener(listenPort, destPort, this.AppServer, Log);
 				listener.Start();
 				// Only started listeners are kept, so Unload disposes exactly those.

@@ -23,7 +23,6 @@ namespace Seldenex.AppServer.Clustering {
 		 * Should determine what machine should be used to balance this request
 		 */
 		protected IPEndPoint GetBestMachine(int portno) {
-			IPAddress ip;
 			NodeInfo node = null;
       NodeInfo[] nodes = _AppServer.GetNodes();
 			foreach(NodeInfo n in nodes )  {
@@ -33,9 +32,7 @@ namespace Seldenex.AppServer.Clustering {
 			}
 			// Null here means no nodes were returned; callers get null rather than an endpoint.
 			if(node != null) {
-				ip = node.Addr;	
-				IPEndPoint ep = new IPEndPoint(ip, portno);
-				return ep;
+				return new IPEndPoint(node.Addr, portno);
 			}
 			return null;
 		}
@@ -51,13 +48,13 @@ namespace Seldenex.AppServer.Clustering {
 				// Get the connecting socket and pass it to our portmap delegate
 				connectingSocket = this.ListenSocket.EndAccept(ar);
 				if(connectingSocket != null) {
-					EndPoint bestEp = GetBestMachine(this._DestinationPort);
-					// Casts bestEp unchecked, so with no nodes this throws and the catch below
-					// closes the connection.
-					log.Debug("Load balancing connection " + System.Environment.MachineName + ":" + Port + " -> " + ((IPEndPoint)bestEp).Address.ToString() + ":" + ((IPEndPoint)bestEp).Port);
-					PortMapClient client = new PortMapClient( (Socket) connectingSocket,
+					IPEndPoint bestEp = GetBestMachine(this._DestinationPort);
+					// With no nodes bestEp is null, so this throws and the catch below closes the
+					// connection.
+					log.Debug("Load balancing connection " + System.Environment.MachineName + ":" + Port + " -> " + bestEp.Address.ToString() + ":" + bestEp.Port);
+					PortMapClient client = new PortMapClient( connectingSocket,
 						new Org.Mentalis.Proxy.DestroyDelegate(RemoveClient),
-						(IPEndPoint) bestEp);
+						bestEp);
 					AddClient(client);
 					client.StartHandshake();	
 				}
